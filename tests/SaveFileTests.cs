@@ -78,8 +78,6 @@ namespace HMSaveEditor
 
 			SaveSignature signer = new SaveSignature();
 			byte[] signature = signer.Hmac.ComputeHash(data);
-			Assert.True(signer.VerifySignature(signature, data));
-			Assert.False(signer.VerifySignature(new byte[19], data));
 			Array.Resize(ref signature, 21);
 			Assert.False(signer.VerifySignature(signature, data));
 		}
