@@ -53,10 +53,11 @@ namespace HMSaveEditor
 		{
 			Slot(1, 0, 2, 3);
 			Slot(2, 20, 7);
+			Slot(2, 21, 6, 0, 0);
 
 			MList items = Write("a.sav").Items;
 
-			Assert.Equal(2, items.Count);
+			Assert.Equal(3, items.Count);
 			Assert.Equal(1, items[0].Page);
 			Assert.Equal(2, items[0].ItemId);
 			Assert.Equal("Silver Baller", items[0].ItemName);
@@ -68,6 +69,8 @@ namespace HMSaveEditor
 			Assert.Equal("SP12 Shotgun", items[1].ItemName);
 			Assert.False(items[1].IsExtended);
 			Assert.True(items[1].IsActive);
+			Assert.True(items[2].IsPresent);
+			Assert.False(items[2].IsActive);
 		}
 
 		[Fact]
@@ -143,7 +146,6 @@ namespace HMSaveEditor
 		{
 			Slot(1, 0, code, quantity);
 			Slot(1, 1, code, (ushort)(quantity + 1));
-			Slot(1, 2, 2, 3, 0);
 
 			MList items = Write("fixed.sav").Items;
 
@@ -151,8 +153,6 @@ namespace HMSaveEditor
 			Assert.True(items[0].IsActive);
 			Assert.False(items[1].IsPresent);
 			Assert.False(items[1].IsActive);
-			Assert.True(items[2].IsPresent);
-			Assert.False(items[2].IsActive);
 		}
 	}
 }
