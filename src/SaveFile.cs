@@ -48,81 +48,86 @@ namespace HMSaveEditor
 			BinaryReader r =
 				new BinaryReader(fs);
 
-			// The signature is 20 bytes followed by a 4 byte suffix at the end of the file
-			//
-			long l = r.BaseStream.Length;
-			// The file is signed data, then a 20-byte HMAC-SHA1 signature, then a 4-byte suffix. A
-			// file under 24 bytes gives ReadBytes a negative count, which throws.
-			int length = (int)l;
-
-			// The data - the file less the signature and the suffix
-			payload = r.ReadBytes(length-20-4);
-
-			// Signature follows the data
-			byte[] signature = r.ReadBytes(20);
-
-			// Roll back to beginning (of file)
-			r.BaseStream.Seek(0,SeekOrigin.Begin);
-
-			// Initialize signature object (so we can match signature)
-			signer=new SaveSignature();
-
-			// Perform signature+data match
-			//
-			bool matches = signer.VerifySignature(signature,payload);
-		
-			// Throw an exception if there was NO match
-			if(!matches)
+			try
 			{
+				// The signature is 20 bytes followed by a 4 byte suffix at the end of the file
+				//
+				long l = r.BaseStream.Length;
+				// The file is signed data, then a 20-byte HMAC-SHA1 signature, then a 4-byte suffix. A
+				// file under 24 bytes gives ReadBytes a negative count, which throws.
+				int length = (int)l;
+
+				// The data - the file less the signature and the suffix
+				payload = r.ReadBytes(length-20-4);
+
+				// Signature follows the data
+				byte[] signature = r.ReadBytes(20);
+
+				// Roll back to beginning (of file)
+				r.BaseStream.Seek(0,SeekOrigin.Begin);
+
+				// Initialize signature object (so we can match signature)
+				signer=new SaveSignature();
+
+				// Perform signature+data match
+				//
+				bool matches = signer.VerifySignature(signature,payload);
+		
+				// Throw an exception if there was NO match
+				if(!matches)
+				{
+					r.Close();
+					fs.Close();
+					throw(new Exception("Signature does NOT t the data..."));
+				}
+	
+				// Loop each player
+				for (int i=1;i<5;i++)
+				{
+					// Go to start of player data
+					ushort offset = 3616;
+					// Player blocks are 6000 bytes apart. 3616 is 0xE20, the first item offset Save
+					// writes to, and each later player adds 6000. Each block holds 64 slots of 32
+					// bytes, and slots 0 to 16 are read as extended.
+					switch(i)
+					{
+						case 1:
+							offset = 3616;
+							break;
+						case 2:
+							offset = 9616;
+							break;
+						case 3:
+							offset = 15616;
+							break;
+						case 4:
+							offset = 21616;
+							break;
+					}
+					// Position on this players data
+					r.BaseStream.Seek(offset,SeekOrigin.Begin);
+
+					// For each player loop each item
+					for(int j=0;j<64;j++)
+					{
+						// Create temporary item
+						SaveItem m = new SaveItem();
+
+						// Read from save into item structure
+						m.ReadFrom(r,(j<=16),i);
+
+						// Add to master items list
+						if(m.ItemId!=0)
+							items.Add(m);
+					}
+				}
+			}
+			finally
+			{
+				// Close the reader, also when a read throws
 				r.Close();
 				fs.Close();
-				throw(new Exception("Signature does NOT t the data..."));
 			}
-	
-			// Loop each player
-			for (int i=1;i<5;i++)
-			{
-				// Go to start of player data
-				ushort offset = 3616;
-				// Player blocks are 6000 bytes apart. 3616 is 0xE20, the first item offset Save
-				// writes to, and each later player adds 6000. Each block holds 64 slots of 32
-				// bytes, and slots 0 to 16 are read as extended.
-				switch(i)
-				{
-					case 1:
-						offset = 3616;
-						break;
-					case 2:
-						offset = 9616;
-						break;
-					case 3:
-						offset = 15616;
-						break;
-					case 4:
-						offset = 21616;
-						break;
-				}
-				// Position on this players data
-				r.BaseStream.Seek(offset,SeekOrigin.Begin);
-
-				// For each player loop each item
-				for(int j=0;j<64;j++)
-				{
-					// Create temporary item
-					SaveItem m = new SaveItem();
-
-					// Read from save into item structure
-					m.ReadFrom(r,(j<=16),i);
-
-					// Add to master items list
-					if(m.ItemId!=0)
-						items.Add(m);
-				}
-			}
-
-			// Close the reader if all is good
-			r.Close();
-			fs.Close();
 
 			// Done...
 			return;

@@ -7,7 +7,7 @@ namespace HMSaveEditor
 	public class SaveFileTests : IDisposable
 	{
 		private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-		private readonly byte[] data = new byte[0x6010];
+		private byte[] data = new byte[0x6010];
 
 		public SaveFileTests()
 		{
@@ -74,7 +74,7 @@ namespace HMSaveEditor
 		}
 
 		[Fact]
-		public void LoadRefusesASignatureThatDoesNotMatch()
+		public void LoadRefusesABadSignatureOrATruncatedFile()
 		{
 			Slot(1, 0, 2, 3);
 			Assert.Throws<Exception>(() => Write("bad.sav", true));
@@ -83,6 +83,11 @@ namespace HMSaveEditor
 			byte[] signature = signer.Hmac.ComputeHash(data);
 			Array.Resize(ref signature, 21);
 			Assert.False(signer.VerifySignature(signature, data));
+
+			// Signed, but too short to hold player 1's slots: the read throws and the file is released
+			data = new byte[0x1000];
+			Assert.Throws<EndOfStreamException>(() => Write("short.sav"));
+			File.Open(Path.Combine(folder, "short.sav"), FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 		}
 
 		[Fact]
