@@ -52,10 +52,9 @@ namespace HMSaveEditor
 			{
 				// The signature is 20 bytes followed by a 4 byte suffix at the end of the file
 				//
-				long l = r.BaseStream.Length;
 				// The file is signed data, then a 20-byte HMAC-SHA1 signature, then a 4-byte suffix. A
 				// file under 24 bytes gives ReadBytes a negative count, which throws.
-				int length = (int)l;
+				int length = (int)r.BaseStream.Length;
 
 				// The data - the file less the signature and the suffix
 				payload = r.ReadBytes(length-20-4);
