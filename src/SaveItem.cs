@@ -173,8 +173,7 @@ namespace HMSaveEditor
 		{
 			// Convert this item to byte array
 			byte[] idBytes = BitConverter.GetBytes(ItemId);
-			// All four arrays are 2 bytes because each comes from a ushort, so passing
-			// quantityBytes.Length as the count writes the whole value.
+			// All four arrays are 2 bytes because each comes from a ushort.
 			byte[] quantityBytes = BitConverter.GetBytes(Quantity);
 			byte[] quantity2Bytes = BitConverter.GetBytes(SecondaryQuantity);
 			byte[] flagsBytes = BitConverter.GetBytes(ExtraFlags);
@@ -192,7 +191,7 @@ namespace HMSaveEditor
 					writer.BaseStream.Seek(2,SeekOrigin.Current);
 					// Gaps are skipped with Seek, not written, so they keep whatever bytes the
 					// stream already holds there.
-					writer.BaseStream.Write(flagsBytes,0,quantityBytes.Length);
+					writer.BaseStream.Write(flagsBytes,0,flagsBytes.Length);
 
 					// Spacer
 					writer.BaseStream.Seek(2,SeekOrigin.Current);
@@ -201,14 +200,14 @@ namespace HMSaveEditor
 					writer.BaseStream.Write(quantityBytes,0,quantityBytes.Length);
 					// This mirrors ReadFrom's layout. Both quantities go at offset 8 and again at
 					// 16, the flag at 24, 32 bytes in total; ReadFrom reads only the pair at 8.
-					writer.BaseStream.Write(quantity2Bytes,0,quantityBytes.Length);
+					writer.BaseStream.Write(quantity2Bytes,0,quantity2Bytes.Length);
 		
 					// Spacer
 					writer.BaseStream.Seek(4,SeekOrigin.Current);
 
 					// 2nd Clips
 					writer.BaseStream.Write(quantityBytes,0,quantityBytes.Length);
-					writer.BaseStream.Write(quantity2Bytes,0,quantityBytes.Length);
+					writer.BaseStream.Write(quantity2Bytes,0,quantity2Bytes.Length);
 
 					// Spacer
 					writer.BaseStream.Seek(4,SeekOrigin.Current);
