@@ -75,8 +75,7 @@ namespace HMSaveEditor
 				// Throw an exception if there was NO match
 				if(!matches)
 				{
-					r.Close();
-					fs.Close();
+					// The finally below closes the reader and the stream
 					throw(new Exception("Signature does NOT t the data..."));
 				}
 	
